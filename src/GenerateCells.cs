@@ -30,10 +30,8 @@ public class GenerateCells : MonoBehaviour
             mBoardCamera = GameObject.FindGameObjectWithTag("board_camera").GetComponent<Camera>();
         }
 
-        if(mConfigList == null)
+        if(mConfigList == null || mConfigList.Length != boardHeightInCellCount)
         {
-            // Only created when missing; a list set up in the inspector with fewer rows than
-            // boardHeightInCellCount would overflow below.
             mConfigList = new SerializableRowArray[boardHeightInCellCount];
         }
 

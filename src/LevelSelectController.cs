@@ -51,17 +51,14 @@ public class LevelSelectController : MonoBehaviour
 
     void setContentRectSize()
     {
-        // Rows are count / columns + 1, one row extra when the count divides evenly. E.g. 12
-        // levels over 4 columns give 4 rows.
+        // Rows are count / columns rounded up. E.g. 12 levels over 4 columns give 3 rows.
         mScrollviewContentTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, ((mGridLayout.cellSize.y + mGridLayout.spacing.y) * 
-            ((GameManager.instance.mBoardPrefabs.Length / getColumnCount())+1)));
+            ((GameManager.instance.mBoardPrefabs.Length + getColumnCount() - 1) / getColumnCount())));
         Debug.Log("Content size " + mScrollviewContentTransform.sizeDelta+", Column "+ getColumnCount());
     }
     int getColumnCount()
     {
-        // Uses the cell height as the column pitch, so it only matches the layout with square
-        // cells.
-        return Mathf.FloorToInt(mScrollviewContentTransform.rect.width / (mGridLayout.cellSize.y + mGridLayout.spacing.y));
+        return Mathf.FloorToInt(mScrollviewContentTransform.rect.width / (mGridLayout.cellSize.x + mGridLayout.spacing.x));
     }
 
     void focusToScrollPosition(float scrollPos)
