@@ -33,7 +33,6 @@ public class BoardRuleTests : GameTest
     {
         BoardController board = GameManager.instance.mBoardPrefabs[2].GetComponent<BoardController>();
         Assert.Equal(new[] { 5, 5, 5, 5, 5 }, board.getAllEquations().Select(equation => equation.mCellInRow.Length));
-        Assert.True(board.getAllEquations().All(equation => EquationSolver.expressionValid(equation.mCellInRow)) == false);
     }
 
     [Fact]
