@@ -277,12 +277,12 @@ public class ExampleGame
         text.AppendLine("level " + mScore.mLevelNumber.text + " | rank " + mScore.mLevelRankText.text + " | rank bar " + mScore.mLevelProgressPercentImage.transform.localScale.x.ToString("F2")
             + " | background " + Camera.main.backgroundColor + " | " + GameManager.instance.mCurrentGameState);
         CellConfig[][] cells = boardCells();
+        Vector3 hand = mLevelManager.mTapHereCanvasRectTransform.localPosition;
         for (int r = 0; r < cells.Length; r++)
         {
             for (int c = 0; c < cells[r].Length; c++)
             {
                 Vector3 point = mBoardCamera.WorldToScreenPoint(cells[r][c].transform.position);
-                Vector3 hand = mLevelManager.mTapHereCanvasRectTransform.localPosition;
                 if (shown(mLevelManager.mTapHereCanvasRectTransform.gameObject) && Math.Abs(point.x - hand.x) < 1 && Math.Abs(point.y - hand.y) < 1)
                 {
                     text.AppendLine("hand hint at row " + r + " column " + c);

@@ -30,7 +30,7 @@ namespace UnityEngine
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject clone = cloneTree(original, map);
-            foreach (KeyValuePair<object, object> pair in map.ToList())
+            foreach (KeyValuePair<object, object> pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
