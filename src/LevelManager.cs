@@ -122,10 +122,9 @@ public class LevelManager : MonoBehaviour
             mConfig.onTouchedCell();
         }
         hideTapHandAniamtion();
-        // Dereferences the board controller and mConfig without a null check, so a board and a
-        // CellConfig must exist.
+        // Dereferences the board controller without a null check, so a board must exist.
         mBoardSpawnController.getBoardController().sethasShownTapAnimation();
-        if (mConfig.getIsCellInputField() == true)
+        if (mConfig != null && mConfig.getIsCellInputField() == true)
         {
             mAudioManager.playCellClickAudio();
         }
