@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour
         MAIN_MENU, RUNNING, GAME_OVER, PAUSED
     }
     public STATE mCurrentGameState;
-    private float mScreenWitdh = -1;
+    private float mScreenWidth = -1;
     private float mScreenHeight = -1;
     public string HIGHSCORE_KEY = "highscore";
     public string ADS_REMOVAL_PURCHASED = "has_purchased_ads_removal";
@@ -61,15 +61,15 @@ public class GameManager : MonoBehaviour
     {
         // -1 marks "not yet measured"; the first call reads the main camera, later calls return
         // the cached value.
-        if (mScreenWitdh == -1f)
+        if (mScreenWidth == -1f)
         {
             mMainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
             // World-space width of an orthographic view: e.g. size 5 and aspect 0.5 give 5 * 2 *
             // 0.5 = 5 units.
-            mScreenWitdh = mMainCamera.orthographicSize * 2.0f * mMainCamera.aspect;
-            print("get screen width = " + mScreenWitdh);
+            mScreenWidth = mMainCamera.orthographicSize * 2.0f * mMainCamera.aspect;
+            print("get screen width = " + mScreenWidth);
         }
-        return mScreenWitdh;
+        return mScreenWidth;
     }
     public float getScreenHeight()
     {
