@@ -51,7 +51,7 @@ public class CellConfig : MonoBehaviour
         bool hasShownPanel = false;
         if (cellType == CELL_TYPE.NUMBER_INPUT || cellType == CELL_TYPE.NUMBER_INPUT_EMPTY)
         {
-            hasShownPanel = inputCanvas.showNumberInputCanavs(gameObject);
+            hasShownPanel = inputCanvas.showNumberInputCanvas(gameObject);
         }
         else if (cellType == CELL_TYPE.METHOD_INPUT || cellType == CELL_TYPE.METHOD_INPUT_EMPTY)
         {

@@ -104,7 +104,7 @@ public class NumberInputCanvasController : MonoBehaviour
         {
             mBoardSpawnController.getBoardController().saveAllCellState();
         }
-        hidesNumberInputCanavs();
+        hideNumberInputCanvas();
     }
     public void onSaveMethodInput()
     {
@@ -118,7 +118,7 @@ public class NumberInputCanvasController : MonoBehaviour
     /// <summary>
     /// Returns false without changing the current cell if a panel is already open.
     /// </summary>
-    public bool showNumberInputCanavs(GameObject cell)
+    public bool showNumberInputCanvas(GameObject cell)
     {
         if(isShowingInputCanvas == true)
         {
@@ -155,7 +155,7 @@ public class NumberInputCanvasController : MonoBehaviour
         mMethodInputCanvasHintButton.image.color = new Color(1, 1, 1, 1f);
         Debug.Log("Enable hint button");
     }
-    private void hidesNumberInputCanavs()
+    private void hideNumberInputCanvas()
     {
         Debug.Log("hide number input " + isShowingInputCanvas);
         mNumberInputCanvasAnimator.SetBool("show_number_input", false);
@@ -241,7 +241,7 @@ public class NumberInputCanvasController : MonoBehaviour
                 else if (config.cellType == CellConfig.CELL_TYPE.NUMBER_INPUT || config.cellType == CellConfig.CELL_TYPE.NUMBER_INPUT_EMPTY)
                 {
                     config.setHint();
-                    hidesNumberInputCanavs();
+                    hideNumberInputCanvas();
                 }
                 showHintEffectAtPosition(mCurrentCell.transform.position);
             }
