@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour
         {
             if (levelIndex >= index && levelIndex < rank.levelIndexUpto)
             {
-                perct = ((float)(levelIndex - index)) / ((float)(rank.levelIndexUpto - index));
+                perct = (float)(levelIndex - index) / (rank.levelIndexUpto - index);
                 break;
             }
             else{
