@@ -87,7 +87,6 @@ public class LevelManager : MonoBehaviour
 
     public void destroyCurrentBoard()
     {
-        // Requesting a new board is what plays the old one's destroy animation.
         mBoardSpawnController.getNewBoardInstance();        //To make destroy animation
     }
     void loadBoard()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Maps a rank name to the highest level index it covers.
+/// Maps a rank name to the level index where it ends; that level belongs to the next rank.
 /// </summary>
 [System.Serializable]
 public class SerializedRankData {
