@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Maps a rank name to the level index where it ends; that level belongs to the next rank.
+/// Maps a rank name to the level index where it ends, that level excluded.
 /// </summary>
 [System.Serializable]
 public class SerializedRankData {
